@@ -318,6 +318,8 @@ public class AirplanesAnims : MonoBehaviour
         // Use this for initialization
 	private void Start ()
 	{
+		AirplaneAnimType animType;
+		anim1.enabled = animsTypes.TryGetValue(Settings.GameSettings.Instance.loadedLevelSettings.LevelName, out animType) && animType == AirplaneAnimType.anim1;
 	}
 
         // Update is called once per frame

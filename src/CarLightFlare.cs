@@ -17,11 +17,24 @@ public class CarLightFlare : MonoBehaviour {
 	void Start () {
 	
 		anim = false;
+		cam = FindObjectOfType<CarCameras>();
 
 		// Flares start off and brighten as the camera gets closer.
 		foreach(LensFlare l in flares)
 		{
 			l.enabled = false;
+		}
+	}
+
+	/// <summary>
+	/// The same message CarLightsController takes, so one SendMessage on the car switches both.
+	/// </summary>
+	void LightsCon(bool enable)
+	{
+		anim = enable;
+		foreach(LensFlare l in flares)
+		{
+			l.enabled = enable;
 		}
 	}
 

@@ -59,6 +59,7 @@ public class MissionCountForSpecifiedVehicle : MonoBehaviour
     public void SetGarageVehicle(VehicleType vt)
     {
         vehicleType = vt;
+        IAPStoreData.vehiclesToIAPsMap.TryGetValue(vehicleType, out iap);
         Refresh();
     }
 

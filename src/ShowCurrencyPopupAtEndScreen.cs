@@ -6,7 +6,6 @@ using ParkingGame.GameConfiguration;
 using ParkingGame.Levels;
 using ParkingGame.Scoring;
 using ParkingGame.UI;
-using Polenter.Serialization.Advanced.Xml;
 using Settings;
 using System;
 using System.Linq;
@@ -224,6 +223,16 @@ public class ShowCurrencyPopupAtEndScreen : MonoBehaviour
     void ShouldShowEndScreenCurrencyMenus()
     {
         StoreManager.Instance.CurrencyCountChanged -= HandleCurrencyCountChangedWithCurrencyMenuClosed;
+        VehicleType firstLocked;
+        if (AllLevelsWithVehicleTypeCleared(GameSettings.Instance.levelSettings.VehicleType) && TryGetFirstLockedVehicle(out firstLocked) && endGameBuyNextVehiclePopupInterval.Check())
+        {
+            alreadyShownBuyNextCarProposition = true;
+            CurrencyMenus.OpenCommon(firstLocked);
+        }
+        else
+        {
+            StoreManager.Instance.CurrencyCountChanged += HandleCurrencyCountChangedWithCurrencyMenuClosed;
+        }
     }
 
     bool AllLevelsWithVehicleTypeCleared(VehicleType vehicleType)
@@ -271,6 +280,7 @@ public class ShowCurrencyPopupAtEndScreen : MonoBehaviour
         if (MenuManager.Instance != null)
         {
             MenuManager.Instance.MenuOpen -= HandleMenuOpen;
+            MenuManager.Instance.MenuClose -= HandleMenuClose;
         }
 
         // Static events would keep this destroyed component reachable if left attached.

@@ -279,6 +279,11 @@ namespace ParkingGame.Levels
 
             if (state == LevelState.locked)
             {
+                previousGarageVehicle = GarageConfigDataManager.Instance.Config.CurrentVehicleType;
+                GarageConfigDataManager.Instance.Config.CurrentVehicleType = vehicleType;
+                CurrencyMenus.SpecificGarageVehicleBought += HandleSpecificGarageVehicleBought;
+                CurrencyMenus.NothingBought += HandleNothingBought;
+                ChangeInAppHAndlersAttachment(true);
                 CurrencyMenus.OpenCommon(vehicleType);
             }
             else

@@ -139,7 +139,7 @@ namespace ParkingGame.Levels
             if(levelTypes.TryGetValue(lvlName, out levelTypesStr))
                 return levelTypesStr;
             else
-                return levelTypesStr;
+                return "none";
         }
 
 

@@ -1,0 +1,3 @@
+public delegate void PMAction();
+
+public delegate void PMAction<T1, T2, T3, T4>(T1 arg1, T2 arg2, T3 arg3, T4 arg4);
