@@ -82,6 +82,17 @@ namespace ParkingGame.Tests
         }
 
         [Fact]
+        public void AStateWithoutItsRootHidesTheOtherRoots()
+        {
+            MissionButton button = Scenes.Buttons(StartList())[0];
+            button.stateParent[(int)LevelState.Opened] = null;
+
+            button.State = LevelState.Opened;
+
+            Assert.DoesNotContain(button.stateParent, root => root != null && root.activeSelf);
+        }
+
+        [Fact]
         public void DuringAGameTheListKeepsItsEntryAcrossRebuildsAndFollowsTheGameEnd()
         {
             GameManager game = Scenes.Add<GameManager>("GameManager");

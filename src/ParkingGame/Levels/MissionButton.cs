@@ -378,7 +378,10 @@ namespace ParkingGame.Levels
         {
             foreach (GameObject go in stateParent)
             {
-                go.SetActive(false);
+                if (go != null)
+                {
+                    go.SetActive(false);
+                }
             }
         }
 
