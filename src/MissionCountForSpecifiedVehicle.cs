@@ -88,7 +88,7 @@ public class MissionCountForSpecifiedVehicle : MonoBehaviour
         totalLevels  = 0;
         passedLevels = 0;
 
-        var levelsStata = LevelScoreDataManager.Instance.LoadModeScores(GameSettings.Instance.levelSettings.GameMode, GameSettings.Instance.levelSettings.GameDifficulty, vehicleType).ToArray();
+        var levelScores = LevelScoreDataManager.Instance.LoadModeScores(GameSettings.Instance.levelSettings.GameMode, GameSettings.Instance.levelSettings.GameDifficulty, vehicleType).ToArray();
         var levels      = GameConfigDataManager.Instance.Config.ModeConfigs[GameSettings.Instance.levelSettings.GameMode].LevelsConfig.ToArray();
         // Natural sort keeps numbered keys in numeric order, so "10" follows "9" rather than "1".
         var sorted      = levels.OrderBy(o => o.Key, new NaturalSortComparer<string>(true)).ToArray();
@@ -101,7 +101,7 @@ public class MissionCountForSpecifiedVehicle : MonoBehaviour
                 // Scores are read by the same index as the naturally sorted level keys, so
                 // LoadModeScores must return them in that order. A level counts as passed only if
                 // it is opened and has at least one star.
-                if(levelsStata[i].LevelState != LevelState.NotOpened && levelsStata[i].StarCount > 0)
+                if(levelScores[i].LevelState != LevelState.NotOpened && levelScores[i].StarCount > 0)
                     ++passedLevels;
             }
         }

@@ -177,18 +177,18 @@ namespace ParkingGame.Levels
             button.gameObject.name = name;
             button.Time = data.TimeBest;
             GameMode gameMode = GameSettings.Instance.levelSettings.GameMode;
-            object data2;
+            object parameterValue;
             // A missing description falls back to "N/A". An empty configured string hides the
             // label instead.
-            if (GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "description", out data2))
+            if (GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "description", out parameterValue))
             {
-                button.Description = (string)data2;
+                button.Description = (string)parameterValue;
             }
             else
             {
                 button.Description = "N/A";
             }
-            if (GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "reward", out data2))
+            if (GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "reward", out parameterValue))
             {
                 // Three or more stars means nothing is left to earn, so the tick is shown.
                 if (data.StarCount >= 3)
@@ -199,7 +199,7 @@ namespace ParkingGame.Levels
                 {
                     // Each star takes 25% off. A reward of 1000 gives 1000, 750 and 500 for 0, 1
                     // and 2 stars; the cast to int truncates, so 333 with 1 star gives 249.
-                    button.Reward = (int)((int)data2 * (1f - data.StarCount * 0.25f));
+                    button.Reward = (int)((int)parameterValue * (1f - data.StarCount * 0.25f));
                 }
             }
             else
@@ -207,9 +207,9 @@ namespace ParkingGame.Levels
                 button.Reward = 0;
             }
             button.LevelType = getLevelType(name);
-            if (GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "distance", out data2))
+            if (GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "distance", out parameterValue))
             {
-                button.Distance = (float)data2;
+                button.Distance = (float)parameterValue;
             }
             else
             {
