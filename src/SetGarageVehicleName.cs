@@ -7,10 +7,6 @@ public class SetGarageVehicleName : MonoBehaviour
 {
     public Label label;
 
-    public SetGarageVehicleName()
-    {
-    }
-
     private void Awake()
     {
         if (label == null)

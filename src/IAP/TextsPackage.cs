@@ -73,10 +73,6 @@ namespace IAP
     {
         public GameItemID itemID;
         public int count;
-
-        public IAPGameItemPackData()
-        {
-        }
     }
 
 }

@@ -152,7 +152,7 @@ namespace ParkingGame.Levels
                 if (levelType != null)
                 {
                     levelType.gameObject.SetActive(true);
-                    levelType.Text = value.ToString();
+                    levelType.Text = value;
                 }
             }
         }
